@@ -94,14 +94,14 @@ namespace MissileDefender
 
             // Mine and enemy settings are keyed by the Name inside each file, so two files sharing
             // a name make Add throw.
-            string[] mineFiles = Directory.GetFiles("Content\\Mines");
-            string[] enemyFiles = Directory.GetFiles("Content\\Enemies");
+            string[] mineFiles = Directory.GetFiles("Content/Mines");
+            string[] enemyFiles = Directory.GetFiles("Content/Enemies");
             string[] levelFiles;
             // A second player with an assigned pad switches the level set to the Levels2 folder.
             if (MineSlayer.Players[1].playerIndex.HasValue)
-                levelFiles = Directory.GetFiles("Content\\Levels2");
+                levelFiles = Directory.GetFiles("Content/Levels2");
             else
-                levelFiles = Directory.GetFiles("Content\\Levels");
+                levelFiles = Directory.GetFiles("Content/Levels");
 
             foreach(string file in mineFiles)
             {
@@ -125,8 +125,8 @@ namespace MissileDefender
             
             
             XmlDocument doc = new XmlDocument();
-            // MineSlayer.Level indexes the Directory.GetFiles result, so levels follow the order
-            // of the file listing.
+            // MineSlayer.Level indexes the level files sorted by name.
+            Array.Sort(levelFiles, StringComparer.Ordinal);
             doc.Load(levelFiles[MineSlayer.Level]);
 
             XmlNodeList stages = doc.GetElementsByTagName("stage" );

@@ -15,7 +15,7 @@ namespace MissileDefender
     /// Owns the active screen and swaps it when that screen's Update returns a state other than
     /// None; also picks the music for each step.
     /// </summary>
-    class GameManager
+    public class GameManager
     {
         private GameState currentState;
         private Game  game;

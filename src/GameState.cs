@@ -10,7 +10,7 @@ namespace MissileDefender
     /// </summary>
     public abstract class GameState
     {
-        protected GameStateManager m_stateManager = null;
+        protected GameManager m_stateManager = null;
         protected GraphicsDevice device = null;
         protected SpriteBatch batch = null;
 

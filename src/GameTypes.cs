@@ -8,7 +8,7 @@ namespace MissileDefender
 
     public enum EnemyMotionType { UTurnLeft, UTurnRight, Flip }
 
-    public enum EnemyModelType { Cruiser, Fighter, Scout, GFighter1,GFighter2,Boss }
+    public enum EnemyModelType { Cruiser, Fighter, Scout, GFighter1,GFighter2,Boss, Enemy = Scout, NewBoss = GFighter2 }
 
     public enum EnemyType { Original, New }
 

@@ -28,7 +28,7 @@ namespace MissileDefender
             get { return this.index; }
         }
 
-        public MenuItem(Game g, string text, Vector2 pos, float scale, int index)
+        public MenuItem(Game g, string text, Vector2 pos, float scale, int index = -1)
         {
             graphics = (IGraphicsDeviceService)g.Services.GetService(typeof(IGraphicsDeviceService));
             font = MineSlayer.ContentManager.Load<SpriteFont>(@"Content\MainFont");
@@ -56,7 +56,7 @@ namespace MissileDefender
             this.centered = centered;
         }
 
-        public MenuItem(Game g, Texture2D texture, Vector2 pos, float scale, int index)
+        public MenuItem(Game g, Texture2D texture, Vector2 pos, float scale, int index = -1)
         {
             graphics = (IGraphicsDeviceService)g.Services.GetService(typeof(IGraphicsDeviceService));
             font = MineSlayer.ContentManager.Load<SpriteFont>(@"Content\MainFont");
