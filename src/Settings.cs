@@ -9,7 +9,7 @@ namespace MissileDefender
     public class Settings
     {
         public int PlayerShields = 10;
-        public int MissileShields = 8;
+        public int MissileShields = 14;
         /// <summary>
         /// Five levels, one for each terrain and water colour of the background.
         /// </summary>
