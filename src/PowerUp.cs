@@ -55,7 +55,9 @@ namespace MissileDefender
             if (!inPlay)
                 return;
             effect.Parameters["time"].SetValue((float)gameTime.TotalMilliseconds);
+            effect.Begin();
             body.Draw(effect);
+            effect.End();
         }
 
         public void DrawShields(Effect inEffect)
