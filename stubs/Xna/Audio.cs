@@ -23,14 +23,13 @@ namespace Microsoft.Xna.Framework.Audio
     public class SoundBank : IDisposable
     {
         public SoundBank(AudioEngine engine, string soundBankFile) { }
-        public Cue GetCue(string name) { return new Cue(name); }
+        public Cue GetCue(string name) { return new Cue(); }
         public void Dispose() { }
     }
 
     public class Cue
     {
-        internal Cue(string name) { Name = name; }
-        public string Name { get; private set; }
+        internal Cue() { }
         public bool IsPlaying { get; private set; }
         public void Play() { IsPlaying = true; }
         public void Stop(AudioStopOptions options) { IsPlaying = false; }
@@ -49,14 +48,11 @@ namespace Microsoft.Xna.Framework.Media
     {
         public static float Volume { get; set; }
         public static bool IsRepeating { get; set; }
-        public static Song Song { get; private set; }
-
         public static void Play(Song song)
         {
-            Song = song;
             ScriptHost.Log("music " + song.Name);
         }
 
-        public static void Stop() { Song = null; }
+        public static void Stop() { }
     }
 }

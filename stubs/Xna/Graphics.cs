@@ -108,11 +108,10 @@ namespace Microsoft.Xna.Framework.Graphics
         public VertexDeclaration VertexDeclaration { get; set; }
         public IndexBuffer Indices { get; set; }
         public DepthStencilBuffer DepthStencilBuffer { get; set; }
-        public RenderTarget2D RenderTarget { get; private set; }
 
         public void Clear(Color color) { }
         public void Clear(ClearOptions options, Color color, float depth, int stencil) { }
-        public void SetRenderTarget(int index, RenderTarget2D target) { RenderTarget = target; }
+        public void SetRenderTarget(int index, RenderTarget2D target) { }
         public void DrawPrimitives(PrimitiveType type, int startVertex, int primitiveCount) { }
         public void DrawIndexedPrimitives(PrimitiveType type, int baseVertex, int minVertexIndex, int numVertices, int startIndex, int primitiveCount) { }
         public void DrawUserPrimitives<T>(PrimitiveType type, T[] vertexData, int vertexOffset, int primitiveCount) where T : struct { }
