@@ -9,12 +9,10 @@ namespace MissileDefender
     /// </summary>
     class AudioManager
     {
-        Game game;
         Dictionary<string, Song> songs = new Dictionary<string, Song>();
 
         public AudioManager(Game game)
         {
-            this.game = game;
         }
 
         public float MusicVolume

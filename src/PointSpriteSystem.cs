@@ -10,7 +10,6 @@ namespace MissileDefender
     /// </summary>
     class PointSpriteSystem
     {
-        protected Game game;
         protected IGraphicsDeviceService graphics;
         protected string textureName;
         protected Texture2D texture;
@@ -26,7 +25,6 @@ namespace MissileDefender
 
         public PointSpriteSystem(Game game)
         {
-            this.game = game;
             graphics = (IGraphicsDeviceService)game.Services.GetService(typeof(IGraphicsDeviceService));
         }
 
