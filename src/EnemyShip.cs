@@ -182,6 +182,11 @@ namespace MissileDefender
             initialYPos = pos.Y;
             myModel = models[(int)enemyType.Model];
 
+            // A ship created again starts with no offsets and no engines from its last appearance.
+            engineOffsets.Clear();
+            foreach (Engine e in engines)
+                e.InPlay = false;
+
             if (enemyType.Model == EnemyModelType.Cruiser)
             {
                 // Engine offsets are in model units; Update multiplies them by scale * 200 to
@@ -239,6 +244,7 @@ namespace MissileDefender
             if (eType == EnemyType.New)
             {
                 // Create Enemy Depending On its Motion Type
+                xPosCurve = yPosCurve = zPosCurve = xRotCurve = yRotCurve = zRotCurve = null;
                 if (enemyType.MotionType == EnemyMotionType.Flip)
                 {
                     xPosCurve = xPosCurve0;
@@ -273,8 +279,10 @@ namespace MissileDefender
             }
             else
             {
-                // Keys are added on every call to Create, so the entry curves gain three more keys
-                // each time the same ship is created again.
+                // The entry curves are made afresh, so a ship created again holds three keys each.
+                yEntry = new Curve();
+                zEntry = new Curve();
+                rollEntry = new Curve();
                 yEntry.Keys.Add(yEntry1);
                 yEntry.Keys.Add(yEntry2);
                 yEntry.Keys.Add(yEntry3);
@@ -523,9 +531,8 @@ namespace MissileDefender
                 {
                     shield.PreviousStrength = shield.Strength;
                     shield.Strength -= damage;
-                    // A mine kill is counted when this mine takes the shield to zero or below, and
-                    // again for any later mine in the same frame while it stays there.
-                    if (shield.Strength <= 0)
+                    // A mine kill is counted once, when this mine takes the shield to zero or below.
+                    if (shield.Strength <= 0 && shield.PreviousStrength > 0)
                         MineSlayer.MissileTracker.MineKills += 1; // HERE: Mine bumps into shield and kills it!
 
                     m.InPlay = false;
@@ -625,9 +632,8 @@ namespace MissileDefender
                 if (zAngle > clampZ)
                     rotation.Z += rotateZ;
 
-                // The roll is reset to the yaw limit here, not to clampZ.
                 if (zAngle < rotation.Z)
-                    rotation.Z = clampRight;
+                    rotation.Z = clampZ;
 
 
                 // Horizontal speed is a fixed 3 units per frame, so it depends on frame rate, not
@@ -663,7 +669,7 @@ namespace MissileDefender
                     rotation.Z += rotateZ;
 
                 if (zAngle > rotation.Z)
-                    rotation.Z = clampLeft;
+                    rotation.Z = clampZ;
 
 
                 position.X -= 3;
