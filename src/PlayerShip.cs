@@ -227,7 +227,7 @@ namespace MissileDefender
             engine1.Create(new Vector3(.7f, 3f, .7f), position + engine1Offset);
 
             engine2 = new Engine(game);
-            engine2.Create(new Vector3(.7f, 3f, .7f), position + engine1Offset);
+            engine2.Create(new Vector3(.7f, 3f, .7f), position + engine2Offset);
 
 
             superWeaponTime = 0;
@@ -250,6 +250,7 @@ namespace MissileDefender
         public bool flyToTarget(TimeSpan time, TimeSpan elapsedTime, bool endGame)
         {
             engine1.Update(time, position, engine1Offset * scale.Y, rotation);
+            engine2.Update(time, position, engine2Offset * scale.Y, rotation);
 
             // A trajectoryTime of zero marks the first call. The start time and start position are
             // latched here, and every later call flies along the curves measured from them.
@@ -308,12 +309,12 @@ namespace MissileDefender
                 //gun controls
                 if (XInputHelper.GamePads[playerIndex].RightTrigger > .2f && inPlay)
                 {
-                    // With any weapon upgrade the spread shot is fired at the 133 ms cooldown,
-                    // which is slower than the 100 ms used for the plain twin shot below.
+                    // With any weapon upgrade the spread shot is fired at the 100 ms cooldown,
+                    // faster than the 133 ms used for the plain twin shot below.
                     if (MineSlayer.Players[PlayerNumber].WeaponLevel > 0)
                     {
-                        gun1.CoolDown = normalWeaponCoolDown;
-                        gun2.CoolDown = normalWeaponCoolDown;
+                        gun1.CoolDown = superWeaponCoolDown;
+                        gun2.CoolDown = superWeaponCoolDown;
 
                         // Only gun1 decides whether the laser sound plays, so the two guns firing
                         // together give one sound and not two. The two guns fan outward in
@@ -324,8 +325,8 @@ namespace MissileDefender
                     }
                     else
                     {
-                        gun1.CoolDown = superWeaponCoolDown;
-                        gun2.CoolDown = superWeaponCoolDown;
+                        gun1.CoolDown = normalWeaponCoolDown;
+                        gun2.CoolDown = normalWeaponCoolDown;
 
                         if (gun1.shoot(Vector3.Up * 40, position + gun1Offset, time))
                             Sound.Play("laser1");
@@ -349,9 +350,9 @@ namespace MissileDefender
                     float scaleY = 6f * XInputHelper.GamePads[playerIndex].ThumbStickLeftY;
                     moveVertical(XInputHelper.GamePads[playerIndex].ThumbStickLeftY);
                     // The engine flame grows or shrinks with vertical stick, up to ±6 on top of
-                    // the base length. Its base is taken from InitialScale.X, not Y.
-                    engine1.Scale = new Vector3(engine1.InitialScale.X, engine1.InitialScale.X + scaleY, engine1.InitialScale.Z);
-                    engine2.Scale = new Vector3(engine2.InitialScale.X, engine2.InitialScale.X + scaleY, engine2.InitialScale.Z);
+                    // the base length.
+                    engine1.Scale = new Vector3(engine1.InitialScale.X, engine1.InitialScale.Y + scaleY, engine1.InitialScale.Z);
+                    engine2.Scale = new Vector3(engine2.InitialScale.X, engine2.InitialScale.Y + scaleY, engine2.InitialScale.Z);
                 }
                 if (XInputHelper.GamePads[playerIndex].ThumbStickLeftY == 0 && inPlay)
                 {
@@ -391,7 +392,7 @@ namespace MissileDefender
                         Sound.Stop(ef);
                     resistOn = false;
                     attractOn = false;
-                    GamePad.SetVibration(PlayerIndex.One, 0f, 0f);
+                    GamePad.SetVibration(playerIndex, 0f, 0f);
                 }
 
 
@@ -524,11 +525,10 @@ namespace MissileDefender
         /// <param name="amount">amount of movment along y</param>
         public void moveVertical(float amount)
         {
-            // The top limit adds the buffer, but the bottom limit is -GameplayHeight plus the
-            // buffer, so the lower edge sits inside the play height rather than outside it.
+            // The ship may go up to gamePlayAreaBuffer past the top or the bottom edge.
             if (position.Y < MineSlayer.Settings.GameplayHeight + gamePlayAreaBuffer && amount > 0)
                 position.Y += moveSpeed * amount;
-            if (position.Y > -MineSlayer.Settings.GameplayHeight + gamePlayAreaBuffer && amount < 0)
+            if (position.Y > -MineSlayer.Settings.GameplayHeight - gamePlayAreaBuffer && amount < 0)
                 position.Y += moveSpeed * amount;
         }
 
