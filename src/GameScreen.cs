@@ -378,10 +378,7 @@ namespace MissileDefender
                         {
                             PlayerShip ship = pair.Value;
                             ship.Shutup();
-                            // Players is indexed by the dictionary key, the controller index,
-                            // while elsewhere it uses PlayerNumber; the two match only when slots
-                            // and controller indices line up.
-                            MineSlayer.Players[pair.Key].Hitpoints = ship.shield.Strength;
+                            MineSlayer.Players[ship.PlayerNumber].Hitpoints = ship.shield.Strength;
                         }
                         //do this if not last level
                         if (MineSlayer.Level < MineSlayer.Settings.LastLevelIndex)
@@ -458,7 +455,7 @@ namespace MissileDefender
                 {
                     missiles[i].Render();
                 }
-                if (startExplosion && !explosionFinished)
+                if (finalExplosion && startExplosion && !explosionFinished)
                     finalExplosionModel.Draw();
                 //shield effects
                 bool oldAlphable = graphics.RenderState.AlphaBlendEnable;

@@ -78,17 +78,26 @@ namespace MissileDefender
                         stream = File.Open(filename, FileMode.Open);
                     }
                     XmlSerializer serializer = new XmlSerializer(typeof(HighScoreList));
-                    highScores = (HighScoreList)serializer.Deserialize(stream);
-                    stream.Close();
+                    try
+                    {
+                        highScores = (HighScoreList)serializer.Deserialize(stream);
+                    }
+                    finally
+                    {
+                        stream.Close();
+                    }
                 }
-                if (container != null)
-                    container.Dispose();
             }
             catch
             {
                 // Any read or parse failure falls back to the default table instead of
                 // propagating.
                 highScores = new HighScoreList();
+            }
+            finally
+            {
+                if (container != null)
+                    container.Dispose();
             }
 
             return highScores;
@@ -101,11 +110,11 @@ namespace MissileDefender
         public void Save(string filename)
         {
             bool connected = false;
+            StorageContainer container = null;
             try
             {
                 // Storage errors are swallowed, so a failed save leaves the in-memory table as it
                 // is.
-                StorageContainer container = null;
                 if (MineSlayer.Storage != null)
                 {
                     connected = MineSlayer.Storage.IsConnected;
@@ -119,19 +128,23 @@ namespace MissileDefender
                 {
                     // FileMode.Create truncates an existing file so a shorter table leaves no
                     // trailing old XML.
-                    FileStream stream = File.Open(filename, FileMode.Create);
-                    XmlSerializer serializer = new XmlSerializer(typeof(HighScoreList));
+                    using (FileStream stream = File.Open(filename, FileMode.Create))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(HighScoreList));
 
-                    serializer.Serialize(stream, this);
-                    stream.Close();
+                        serializer.Serialize(stream, this);
+                    }
 
                 }
-                if (container != null)
-                    container.Dispose();
 
             }
             catch
             {
+            }
+            finally
+            {
+                if (container != null)
+                    container.Dispose();
             }
 
         }

@@ -16,7 +16,7 @@ namespace MissileDefender
         /// Checked on each A press: true returns nextState, false swaps the page contents and then
         /// sets it true.
         /// </summary>
-        bool nextPage = true;
+        bool nextPage = false;
 
         /// <summary>
         /// No selectable items are given, only text and images added to nonMenuItems, so A is read

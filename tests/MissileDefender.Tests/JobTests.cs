@@ -75,8 +75,9 @@ namespace MissileDefender.Tests
         [Fact]
         public void PauseResumesShowsTheHintsAndQuitsToTheTitle()
         {
-            string log = Play(StartGame + "100\n1 Enter\n3\n1 Space\n30\n1 Enter\n3\n" + Press("Down", 1) + "1 Space\n3\n1 Space\n3\n" + Press("Down", 2) + "1 Space\n10\n");
+            string log = Play(StartGame + "100\n1 Enter\n3\n1 Space\n30\n1 Enter\n3\n" + Press("Down", 1) + "1 Space\n3\n1 Space\n3\n1 Space\n3\n" + Press("Down", 2) + "1 Space\n10\n");
 
+            // A on the hints shows the example page, and A again goes back to the pause menu.
             InOrder(log, "Paused | Resume | Hints | Quit", "|  x 4 | Level 1", "Paused", "Info: | 1. 'W' Weapon", "Paused", "Play | 1P High Scores");
         }
 
@@ -88,11 +89,21 @@ namespace MissileDefender.Tests
             InOrder(log, "Stage 1 Completed!", "music Content/gameplay3", "|  x 4 | Level 2",
                     "Stage 2 Completed!", "You have completed the trial mode.", "music Content/theme", "Play | 1P High Scores");
             Assert.DoesNotContain("Level 3", log);
+
+            // Player one on the second pad: the stage end keeps the ship's shield in player one's slot.
+            string padTwo = "Two.RightTrigger=1 Two.LeftTrigger=1 Two.LeftStickX=";
+            log = Play(ToTitle + "1 Two.A\n1\n1 Two.A\n200\n" + Alternate(padTwo + "-1", padTwo + "1", 150, 8));
+            InOrder(log, "Stage 1 Completed!");
+            Assert.True(MineSlayer.Players[0].Hitpoints < MineSlayer.Settings.PlayerShields);
+            Assert.Equal(MineSlayer.Settings.PlayerShields, MineSlayer.Players[1].Hitpoints);
         }
 
         [Fact]
         public void LosingWithATopTenScoreTakesTheNameOnTheKeyboardAndSavesIt()
         {
+            // A damaged table reads as the default one and is written over with the new name.
+            Directory.CreateDirectory(SavedScores);
+            File.WriteAllText(SavedScores + "HighScores.xml", "<HighScoreList><HighScores>");
             string log = Play(StartGame + "200\n" + Alternate("C Left", "C Right", 300, 1) + "3600 Up\n1 Space\n1\n" + TypeAC);
 
             InOrder(log, "music Content/lose", "Press A to enter your name.",
