@@ -97,14 +97,18 @@ namespace MissileDefender
                     break;
                 }
             }
-            // The second bullet takes slot i+1 without checking that it is free, so an in-play
-            // bullet there is reused. If the free slot is the last one, the volley is refused.
-            if(i + 1 >= bullets.Length)
+            // The second bullet takes the next free slot after i; without one the volley is
+            // refused.
+            int j;
+            for (j = i + 1; j < bullets.Length && bullets[j].InPlay; j++)
+            {
+            }
+            if(j >= bullets.Length)
                 return false;
             if (time.TotalMilliseconds > (lastFireTime.TotalMilliseconds + coolDown))
             {
                 bullets[i].shoot(vel1, pos, angle1);
-                bullets[i+1].shoot(vel2, pos, angle2);
+                bullets[j].shoot(vel2, pos, angle2);
                 lastFireTime = time;
                 return true;
             }

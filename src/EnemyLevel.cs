@@ -308,13 +308,14 @@ namespace MissileDefender
                     e.Update(time, elapsedTime, enemyMines, playerShips);
             }
 
-            // Power-ups that leave play are removed right after their update.
+            // Power-ups that leave play are removed right after their update; i-- keeps the one
+            // that moves into the freed slot from being skipped.
             for (int i = 0; i < powerUps.Count; i++)
             {
                 powerUps[i].Update(time, elapsedTime);
 
                 if (!powerUps[i].InPlay)
-                    powerUps.RemoveAt(i);
+                    powerUps.RemoveAt(i--);
             }
         }
 

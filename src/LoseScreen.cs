@@ -107,7 +107,12 @@ namespace MissileDefender
                             MineSlayer.OSKB.Visible = true;
                             ((GameComponent)MineSlayer.OSKB).Enabled = true;
                             MineSlayer.OSKB.spacebarBug = true;
-                            // Emptying both lists leaves only the keyboard on screen.
+                            // Emptying both lists leaves only the keyboard on screen; each item
+                            // frees its SpriteBatch first.
+                            foreach (MenuItem item in menuItems)
+                                item.Exit();
+                            foreach (MenuItem item in nonMenuItems)
+                                item.Exit();
                             menuItems.Clear();
                             nonMenuItems.Clear();
                         }

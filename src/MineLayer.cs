@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -242,18 +243,21 @@ namespace MissileDefender
                         else
                         {
                             PlayerShip targetedPlayer;
-                            // With one ship that ship is the target; with two, whichever is nearer
-                            // the layer is, and ties go to player one.
+                            // With one ship that ship is the target; with two, whichever living ship
+                            // in play is nearer the layer is, and ties go to player one.
                             if (playerShips.Count == 1)
                             {
-                                targetedPlayer = playerShips[(int)MineSlayer.Players[0].playerIndex];
+                                // The one ship may be player two's, once player one is out of lives.
+                                targetedPlayer = playerShips.Values.First();
                             }
                             else
                             {
                                 targetedPlayer = playerShips[(int)MineSlayer.Players[0].playerIndex];
-                                if (Vector3.Distance(position, playerShips[(int)MineSlayer.Players[1].playerIndex].Position) <
-                                   Vector3.Distance(position, playerShips[(int)MineSlayer.Players[0].playerIndex].Position))
-                                    targetedPlayer = playerShips[(int)MineSlayer.Players[1].playerIndex];
+                                PlayerShip secondPlayer = playerShips[(int)MineSlayer.Players[1].playerIndex];
+                                if (secondPlayer.Alive && secondPlayer.InPlay &&
+                                    (!(targetedPlayer.Alive && targetedPlayer.InPlay) ||
+                                     Vector3.Distance(position, secondPlayer.Position) < Vector3.Distance(position, targetedPlayer.Position)))
+                                    targetedPlayer = secondPlayer;
                             }
 
                             if (targetedPlayer.Alive && targetedPlayer.InPlay)

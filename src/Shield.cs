@@ -80,7 +80,7 @@ namespace MissileDefender
                 pass.Begin();
                 graphics.VertexDeclaration = declaration;
                 graphics.Vertices[0].SetSource(sphereMid, 0, VertexPositionColor.SizeInBytes);
-                graphics.DrawPrimitives(PrimitiveType.TriangleStrip, 0, 124);
+                graphics.DrawPrimitives(PrimitiveType.TriangleStrip, 0, 110);
                 graphics.Vertices[0].SetSource(sphereTop, 0, VertexPositionColor.SizeInBytes);
                 graphics.DrawPrimitives(PrimitiveType.TriangleFan, 0, 6);
                 graphics.Vertices[0].SetSource(sphereBot, 0, VertexPositionColor.SizeInBytes);

@@ -197,14 +197,15 @@ namespace MissileDefender
 
             int i = 0;
 
-            VertexPositionColor[] vertices = new VertexPositionColor[126];
+            VertexPositionColor[] vertices = new VertexPositionColor[112];
 
-            for (int lat = -80; lat <= 80; lat += 20)
+            // Eight strips of 20 degrees each run from -80 to 80, where the end caps begin.
+            for (int lat = -80; lat <= 60; lat += 20)
                 for (int lon = -180; lon <= 180; lon += 60)
                 {
                     float randLon = (float)lon * step;
                     float randLat = (float)lat * step;
-                    float randLat2 = (float)(lat + 60) * step;
+                    float randLat2 = (float)(lat + 20) * step;
 
                     vertices[i++].Position = new Vector3(
                         (float)Math.Sin(randLon) * (float)Math.Cos(randLat),
@@ -218,10 +219,10 @@ namespace MissileDefender
 
             i = 0;
 
-            for (; i < 126; i++)
+            for (; i < 112; i++)
                 vertices[i].Color = col;
 
-            sphereMid = new VertexBuffer(graphics, VertexPositionColor.SizeInBytes * 126, BufferUsage.WriteOnly);
+            sphereMid = new VertexBuffer(graphics, VertexPositionColor.SizeInBytes * 112, BufferUsage.WriteOnly);
             sphereMid.SetData(vertices);
 
 

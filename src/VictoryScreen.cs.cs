@@ -56,6 +56,8 @@ namespace MissileDefender
                      MineSlayer.OSKB.spacebarBug = true;
                      // The menu items are cleared so only the keyboard shows while the name is
                      // typed.
+                     foreach (MenuItem item in nonMenuItems)
+                         item.Exit();
                      nonMenuItems.Clear();
                  }
                  // Players who did not place skip straight to the high score screen.

@@ -41,11 +41,12 @@ namespace MissileDefender
         //loading
         public static enemySettings Load(string filename)
         {
-            // The stream is never closed here, so the file stays open until it is collected; a
-            // file that is missing or badly formed throws.
-            Stream s = File.OpenRead(filename);
-            XmlSerializer serializer = new XmlSerializer(typeof(enemySettings));
-            return (enemySettings)serializer.Deserialize(s);
+            // A file that is missing or badly formed throws; the stream is closed either way.
+            using (Stream s = File.OpenRead(filename))
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(enemySettings));
+                return (enemySettings)serializer.Deserialize(s);
+            }
         }
     }
 }
