@@ -100,8 +100,12 @@ namespace MissileDefender
             // The second bullet takes the next free slot after i; without one the volley is
             // refused.
             int j;
-            for (j = i + 1; j < bullets.Length && bullets[j].InPlay; j++)
+            for (j = i + 1; j < bullets.Length; j++)
             {
+                if (!bullets[j].InPlay)
+                {
+                    break;
+                }
             }
             if(j >= bullets.Length)
                 return false;
