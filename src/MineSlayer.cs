@@ -129,7 +129,7 @@ namespace MissileDefender
 
             Sound.Initialize();
             Sound2.Initialize();
-            Sound3.Initialize();
+            SplashSound.Initialize();
 
             splash_screen = new SplashScreen(graphics);
 

@@ -88,14 +88,14 @@ namespace MissileDefender
                         // Resetting alpha here lets the second Talvedex image fade in over the
                         // first, which is now drawn opaque.
                         logoFadeValue = 0f;
-                        Sound3.Play("Piano_spell");
+                        SplashSound.Play("Piano_spell");
                     }
                     if (screen == 1 && stage ==1)
                     {
                         // The Lorleza screen holds twice: once briefly before the image swap and
                         // sound, then for this longer pause.
                         hold_time = lorleza_pause_time;
-                        Sound3.Play("Metal_slam");
+                        SplashSound.Play("Metal_slam");
                     }
                     stage += 1;
                 }

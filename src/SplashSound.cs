@@ -7,7 +7,7 @@ namespace MissileDefender
     /// Wraps an XACT audio engine and its banks. Initialize must run before Play, and Update must
     /// run each frame for cues to advance.
     /// </summary>
-    public static class Sound3
+    public static class SplashSound
     {
         static AudioEngine engine;
         static WaveBank wavebank; 
