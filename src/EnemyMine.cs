@@ -60,7 +60,7 @@ namespace MissileDefender
             : base(game)
         {
             IGraphicsDeviceService graphics = (IGraphicsDeviceService)game.Services.GetService(typeof(IGraphicsDeviceService));
-            h = graphics.GraphicsDevice;
+            device = graphics.GraphicsDevice;
 
             this.myModel = MineSlayer.ContentManager.Load<Model>(@"Content\Models\mine");
             this.transforms = new Matrix[this.myModel.Bones.Count];
@@ -153,9 +153,9 @@ namespace MissileDefender
             {
                 ModelMeshPart part = mesh.MeshParts[0];
 
-                this.h.Vertices[0].SetSource(mesh.VertexBuffer, part.StreamOffset, part.VertexStride);
-                this.h.VertexDeclaration = part.VertexDeclaration;
-                this.h.Indices = mesh.IndexBuffer;
+                this.device.Vertices[0].SetSource(mesh.VertexBuffer, part.StreamOffset, part.VertexStride);
+                this.device.VertexDeclaration = part.VertexDeclaration;
+                this.device.Indices = mesh.IndexBuffer;
 
                 Matrix w = transforms[mesh.ParentBone.Index] * Matrix.CreateScale(scale) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationZ(rotation.Z) * Matrix.CreateTranslation(position);
                 this.effect.Parameters["world"].SetValue(w);
@@ -163,7 +163,7 @@ namespace MissileDefender
                 for (int i = 0; i < this.effect.CurrentTechnique.Passes.Count; i++)
                 {
                     this.effect.CurrentTechnique.Passes[i].Begin();
-                    this.h.DrawIndexedPrimitives(PrimitiveType.TriangleList, part.BaseVertex, 0, part.NumVertices, part.StartIndex, part.PrimitiveCount);
+                    this.device.DrawIndexedPrimitives(PrimitiveType.TriangleList, part.BaseVertex, 0, part.NumVertices, part.StartIndex, part.PrimitiveCount);
                     this.effect.CurrentTechnique.Passes[i].End();
                 }
 

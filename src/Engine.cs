@@ -88,14 +88,14 @@ namespace MissileDefender
             ModelMesh mesh = myModel.Meshes[0];
 
             ModelMeshPart part = mesh.MeshParts[0];
-            h.Vertices[0].SetSource(mesh.VertexBuffer, part.StreamOffset, part.VertexStride);
-            h.VertexDeclaration = part.VertexDeclaration;
+            device.Vertices[0].SetSource(mesh.VertexBuffer, part.StreamOffset, part.VertexStride);
+            device.VertexDeclaration = part.VertexDeclaration;
 
-            h.Indices = mesh.IndexBuffer;
+            device.Indices = mesh.IndexBuffer;
             for (int i = 0; i < inEffect.CurrentTechnique.Passes.Count; i++)
             {
                 inEffect.CurrentTechnique.Passes[i].Begin();
-                h.DrawIndexedPrimitives(PrimitiveType.TriangleList,
+                device.DrawIndexedPrimitives(PrimitiveType.TriangleList,
                     part.BaseVertex, 0, part.NumVertices,
                     part.StartIndex, part.PrimitiveCount);
                 inEffect.CurrentTechnique.Passes[i].End();

@@ -23,7 +23,7 @@ namespace MissileDefender
         {
 
             IGraphicsDeviceService graphics = (IGraphicsDeviceService)game.Services.GetService(typeof(IGraphicsDeviceService));
-            h = graphics.GraphicsDevice;
+            device = graphics.GraphicsDevice;
 
             position = pos;
             scale = s;
@@ -66,41 +66,41 @@ namespace MissileDefender
             this.effect.Parameters["currentTime"].SetValue((float)gameTime.TotalSeconds);
             this.effect.Parameters["ambientColor"].SetValue(this.color.ToVector4());
 
-            bool alphaBlendEnable = h.RenderState.AlphaBlendEnable;
-            BlendFunction alphaBlendOperation = h.RenderState.AlphaBlendOperation;
-            Blend sourceBlend = h.RenderState.SourceBlend;
-            Blend destinationBlend = h.RenderState.DestinationBlend;
-            bool separateAlphaBlendEnabled = h.RenderState.SeparateAlphaBlendEnabled;
-            bool alphaTestEnable = h.RenderState.AlphaTestEnable;
-            CompareFunction alphaFunction = h.RenderState.AlphaFunction;
-            bool depthBufferWriteEnable = h.RenderState.DepthBufferWriteEnable;
-            if (!h.RenderState.AlphaBlendEnable)
-                h.RenderState.AlphaBlendEnable = true;
-            if (h.RenderState.AlphaBlendOperation != BlendFunction.Add)
-                h.RenderState.AlphaBlendOperation = BlendFunction.Add;
-            if (h.RenderState.SourceBlend != Blend.SourceAlpha)
-                h.RenderState.SourceBlend = Blend.SourceAlpha;
-            if (h.RenderState.DestinationBlend != Blend.InverseSourceAlpha)
-                h.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
-            if (h.RenderState.SeparateAlphaBlendEnabled)
-                h.RenderState.SeparateAlphaBlendEnabled = false;
-            if (!h.RenderState.AlphaTestEnable)
-                h.RenderState.AlphaTestEnable = true;
-            if (h.RenderState.AlphaFunction != CompareFunction.Greater)
-                h.RenderState.AlphaFunction = CompareFunction.Greater;
+            bool alphaBlendEnable = device.RenderState.AlphaBlendEnable;
+            BlendFunction alphaBlendOperation = device.RenderState.AlphaBlendOperation;
+            Blend sourceBlend = device.RenderState.SourceBlend;
+            Blend destinationBlend = device.RenderState.DestinationBlend;
+            bool separateAlphaBlendEnabled = device.RenderState.SeparateAlphaBlendEnabled;
+            bool alphaTestEnable = device.RenderState.AlphaTestEnable;
+            CompareFunction alphaFunction = device.RenderState.AlphaFunction;
+            bool depthBufferWriteEnable = device.RenderState.DepthBufferWriteEnable;
+            if (!device.RenderState.AlphaBlendEnable)
+                device.RenderState.AlphaBlendEnable = true;
+            if (device.RenderState.AlphaBlendOperation != BlendFunction.Add)
+                device.RenderState.AlphaBlendOperation = BlendFunction.Add;
+            if (device.RenderState.SourceBlend != Blend.SourceAlpha)
+                device.RenderState.SourceBlend = Blend.SourceAlpha;
+            if (device.RenderState.DestinationBlend != Blend.InverseSourceAlpha)
+                device.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            if (device.RenderState.SeparateAlphaBlendEnabled)
+                device.RenderState.SeparateAlphaBlendEnabled = false;
+            if (!device.RenderState.AlphaTestEnable)
+                device.RenderState.AlphaTestEnable = true;
+            if (device.RenderState.AlphaFunction != CompareFunction.Greater)
+                device.RenderState.AlphaFunction = CompareFunction.Greater;
 
-            if (h.RenderState.DepthBufferWriteEnable)
-                h.RenderState.DepthBufferWriteEnable = false;
+            if (device.RenderState.DepthBufferWriteEnable)
+                device.RenderState.DepthBufferWriteEnable = false;
 
-            h.RenderState.CullMode = CullMode.CullClockwiseFace;
+            device.RenderState.CullMode = CullMode.CullClockwiseFace;
 
             foreach (ModelMesh mesh in myModel.Meshes)
             {
                 ModelMeshPart part = mesh.MeshParts[0];
 
-                this.h.Vertices[0].SetSource(mesh.VertexBuffer, part.StreamOffset, part.VertexStride);
-                this.h.VertexDeclaration = part.VertexDeclaration;
-                this.h.Indices = mesh.IndexBuffer;
+                this.device.Vertices[0].SetSource(mesh.VertexBuffer, part.StreamOffset, part.VertexStride);
+                this.device.VertexDeclaration = part.VertexDeclaration;
+                this.device.Indices = mesh.IndexBuffer;
 
                 Matrix w = transforms[mesh.ParentBone.Index] * Matrix.CreateScale(scale) * Matrix.CreateRotationX(rotation.X) * Matrix.CreateRotationY(rotation.Y) * Matrix.CreateRotationZ(rotation.Z) * Matrix.CreateTranslation(position);
                 this.effect.Parameters["world"].SetValue(w);
@@ -108,29 +108,29 @@ namespace MissileDefender
                 for (int i = 0; i < this.effect.CurrentTechnique.Passes.Count; i++)
                 {
                     this.effect.CurrentTechnique.Passes[i].Begin();
-                    this.h.DrawIndexedPrimitives(PrimitiveType.TriangleList, part.BaseVertex, 0, part.NumVertices, part.StartIndex, part.PrimitiveCount);
+                    this.device.DrawIndexedPrimitives(PrimitiveType.TriangleList, part.BaseVertex, 0, part.NumVertices, part.StartIndex, part.PrimitiveCount);
                     this.effect.CurrentTechnique.Passes[i].End();
                 }
 
                 this.effect.End();
             }
 
-            if (h.RenderState.AlphaBlendEnable != alphaBlendEnable)
-                h.RenderState.AlphaBlendEnable = alphaBlendEnable;
-            if (h.RenderState.AlphaBlendOperation != alphaBlendOperation)
-                h.RenderState.AlphaBlendOperation = alphaBlendOperation;
-            if (h.RenderState.SourceBlend != sourceBlend)
-                h.RenderState.SourceBlend = sourceBlend;
-            if (h.RenderState.DestinationBlend != destinationBlend)
-                h.RenderState.DestinationBlend = destinationBlend;
-            if (h.RenderState.SeparateAlphaBlendEnabled != separateAlphaBlendEnabled)
-                h.RenderState.SeparateAlphaBlendEnabled = separateAlphaBlendEnabled;
-            if (h.RenderState.AlphaTestEnable != alphaTestEnable)
-                h.RenderState.AlphaTestEnable = alphaTestEnable;
-            if (h.RenderState.AlphaFunction != alphaFunction)
-                h.RenderState.AlphaFunction = alphaFunction;
-            if (h.RenderState.DepthBufferWriteEnable != depthBufferWriteEnable)
-                h.RenderState.DepthBufferWriteEnable = depthBufferWriteEnable;
+            if (device.RenderState.AlphaBlendEnable != alphaBlendEnable)
+                device.RenderState.AlphaBlendEnable = alphaBlendEnable;
+            if (device.RenderState.AlphaBlendOperation != alphaBlendOperation)
+                device.RenderState.AlphaBlendOperation = alphaBlendOperation;
+            if (device.RenderState.SourceBlend != sourceBlend)
+                device.RenderState.SourceBlend = sourceBlend;
+            if (device.RenderState.DestinationBlend != destinationBlend)
+                device.RenderState.DestinationBlend = destinationBlend;
+            if (device.RenderState.SeparateAlphaBlendEnabled != separateAlphaBlendEnabled)
+                device.RenderState.SeparateAlphaBlendEnabled = separateAlphaBlendEnabled;
+            if (device.RenderState.AlphaTestEnable != alphaTestEnable)
+                device.RenderState.AlphaTestEnable = alphaTestEnable;
+            if (device.RenderState.AlphaFunction != alphaFunction)
+                device.RenderState.AlphaFunction = alphaFunction;
+            if (device.RenderState.DepthBufferWriteEnable != depthBufferWriteEnable)
+                device.RenderState.DepthBufferWriteEnable = depthBufferWriteEnable;
         }
 
     }

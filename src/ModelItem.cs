@@ -38,7 +38,7 @@ namespace MissileDefender
         public bool exploding;
 
         #region Explosion Properties
-        protected GraphicsDevice h;
+        protected GraphicsDevice device;
         protected Effect effect;
         protected TimeSpan gameTime;
         protected explosionPointSpriteSystem explosion;
@@ -99,7 +99,7 @@ namespace MissileDefender
             IGraphicsDeviceService graphics =
             (IGraphicsDeviceService)game.Services.
             GetService(typeof(IGraphicsDeviceService));
-            h = graphics.GraphicsDevice;
+            device = graphics.GraphicsDevice;
             explosion = new explosionPointSpriteSystem(game);
             // One explosion system is built per object and reused; Create rewinds it to time 0.
             explosion.Create(4, Color.Yellow, new Vector3(.5f, 0, 0), 200, 40);
