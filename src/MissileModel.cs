@@ -88,7 +88,7 @@ namespace MissileDefender
             if (trajectoryTime == 0)
             {
                 trajectoryTime = time.TotalSeconds;
-                initialAttack = new Vector3(position.X, position.Y, position.Z);
+                initialAttack = position;
             }
 
             // Curve keys are in milliseconds, so elapsed seconds are scaled by 1000. At 1.0 s the
@@ -128,7 +128,7 @@ namespace MissileDefender
             {
                 if (inPlay)
                 {
-                    rotation.Y += (float)(0.045f);
+                    rotation.Y += 0.045f;
                     // This is added each frame rather than assigned, so Z moves by up to ±0.5 per
                     // update. The sway period is 2π × 0.2 ≈ 1.26 s.
                     position.Z += ((float)(Math.Sin(time.TotalSeconds / .200) / 2.0f));
@@ -179,9 +179,6 @@ namespace MissileDefender
                     explosion.Draw();
                 return;
             }
-
-            IGraphicsDeviceService graphics = (IGraphicsDeviceService)game.Services.GetService(typeof(IGraphicsDeviceService));
-            GraphicsDevice device = graphics.GraphicsDevice;
 
             foreach (ModelMesh mesh in myModel.Meshes)
             {
