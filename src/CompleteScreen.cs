@@ -16,8 +16,8 @@ namespace MissileDefender
     class CompleteScreen : MenuScreen
     {
         bool ready = false;
-        bool next1 = false;
-        bool next2 = false;
+        bool loading = false;
+        bool loadingDrawn = false;
         int aIndex = 0;
         int failedPurchase = 0;
         public CompleteScreen(Game game)
@@ -35,9 +35,9 @@ namespace MissileDefender
             if (MineSlayer.MissileTracker.SurvivorCount == 2)
                 nonMenuItems.Add(new MenuItem(game, String.Format("Only {0} missiles remaining!  Things aren't looking good, my friend!", MineSlayer.MissileTracker.SurvivorCount), new Vector2(640, 400), 0.6f));
             if (MineSlayer.MissileTracker.SurvivorCount == 1 && MineSlayer.Level > 0)
-                nonMenuItems.Add(new MenuItem(game, String.Format("You have one missile left to defend!  You're really in trouble now!", MineSlayer.MissileTracker.SurvivorCount), new Vector2(640, 400), 0.6f));
+                nonMenuItems.Add(new MenuItem(game, "You have one missile left to defend!  You're really in trouble now!", new Vector2(640, 400), 0.6f));
             if (MineSlayer.MissileTracker.SurvivorCount == 1 && MineSlayer.Level == 0)
-                nonMenuItems.Add(new MenuItem(game, String.Format("Only one missile left on level 1?  You must be new, very new.", MineSlayer.MissileTracker.SurvivorCount), new Vector2(640, 400), 0.6f));
+                nonMenuItems.Add(new MenuItem(game, "Only one missile left on level 1?  You must be new, very new.", new Vector2(640, 400), 0.6f));
         }
         /// <summary>
         /// Purchase needs a signed-in profile that is on Live and allowed to buy content; any
@@ -61,9 +61,9 @@ namespace MissileDefender
             // failed purchase and shown while above zero.
             if (failedPurchase >=0)
                 failedPurchase -= (int)localTime.TotalMilliseconds;
-            // Both flags are needed so that the "Loading..." text set by next1 is drawn once
-            // (Render sets next2) before the state changes.
-            if (next1 && next2)
+            // Both flags are needed so that the "Loading..." text set with loading is drawn
+            // once (Render sets loadingDrawn) before the state changes.
+            if (loading && loadingDrawn)
             {
                 if (MineSlayer.isTrialMode && MineSlayer.Level >= 1)
                 {
@@ -96,17 +96,17 @@ namespace MissileDefender
                         else
                             failedPurchase = 1000;
                     }
-                    // Any keyboard key counts as continue, whatever the selected index; !next1
+                    // Any keyboard key counts as continue, whatever the selected index; !loading
                     // keeps the prompt from being removed twice.
                     if (((selectedIndex == 0 && XInputHelper.GamePads[p.playerIndex.Value].APressed)
-                        || (Keyboard.GetState().GetPressedKeys().Length > 0)) && ready && !next1)
+                        || (Keyboard.GetState().GetPressedKeys().Length > 0)) && ready && !loading)
                     {
                         // The higher index is removed first so aIndex still points at the text
                         // item.
                         nonMenuItems.RemoveAt(aIndex + 1);
                         nonMenuItems.RemoveAt(aIndex);
                         nonMenuItems.Add(new MenuItem(game, "Loading...", new Vector2(640, 640), 0.6f));
-                        next1 = true;
+                        loading = true;
                     }
                 }
                 return base.Update(time, localTime);
@@ -134,8 +134,8 @@ namespace MissileDefender
             }
             // Marks that the "Loading..." frame has been drawn, allowing Update to leave the
             // screen.
-            if (next1)
-                next2 = true;
+            if (loading)
+                loadingDrawn = true;
         }
     }
 }
