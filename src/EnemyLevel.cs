@@ -74,9 +74,6 @@ namespace MissileDefender
         
         public EnemyLevel(Game g, GameScreen gs)
         {
-            enemyArray = new EnemyShip[MaxEnemiesPerLevel];
-            
-
             rand = new System.Random();
 
             // Every slot gets a ship up front, so Render and reset can walk the array without null
@@ -105,8 +102,7 @@ namespace MissileDefender
 
             foreach(string file in mineFiles)
             {
-                MineLayerSettings ms = new MineLayerSettings();
-                ms = MineLayerSettings.Load(file);
+                MineLayerSettings ms = MineLayerSettings.Load(file);
                 mineLayerList.Add(ms.Name, ms);
                 
             }
@@ -114,9 +110,7 @@ namespace MissileDefender
 
             foreach (string file in enemyFiles)
             {
-                enemySettings es = new enemySettings();
-
-                es = enemySettings.Load(file);
+                enemySettings es = enemySettings.Load(file);
                 enemyList.Add(es.Name, es);
 
                 
@@ -133,63 +127,63 @@ namespace MissileDefender
 
             
             
-            int a = 0;   
+            int stageIndex = 0;   
             foreach(XmlNode stage in stages) 
             {
                 XmlNodeList wave = ((XmlElement)stage).GetElementsByTagName("EnemyWave");
 
                 EnemyWaveList enemyWave = new EnemyWaveList();
 
-                int b = 0;
+                int waveIndex = 0;
                 foreach (XmlNode shipWave in wave)
                 {
 
                     enemyWave es = new enemyWave();
 
-                    // Each wave field is read by its position b among all tags of that name in the
-                    // stage, so every EnemyWave needs each tag once and in the same order.
-                    es.name = ((XmlElement)stage).GetElementsByTagName("ShipType")[b].InnerText;
-                    es.motion = Convert.ToInt32(((XmlElement)stage).GetElementsByTagName("Motion")[b].InnerText);
-                    es.numShips = Convert.ToInt32(((XmlElement)stage).GetElementsByTagName("NumShips")[b].InnerText);
-                    es.delay = Convert.ToInt32(((XmlElement)stage).GetElementsByTagName("WaveDelay")[b].InnerText);
-                    es.subDelay = Convert.ToInt32(((XmlElement)stage).GetElementsByTagName("SubDelay")[b].InnerText);
+                    // Each wave field is read by its position waveIndex among all tags of that name
+                    // in the stage, so every EnemyWave needs each tag once and in the same order.
+                    es.name = ((XmlElement)stage).GetElementsByTagName("ShipType")[waveIndex].InnerText;
+                    es.motion = Convert.ToInt32(((XmlElement)stage).GetElementsByTagName("Motion")[waveIndex].InnerText);
+                    es.numShips = Convert.ToInt32(((XmlElement)stage).GetElementsByTagName("NumShips")[waveIndex].InnerText);
+                    es.delay = Convert.ToInt32(((XmlElement)stage).GetElementsByTagName("WaveDelay")[waveIndex].InnerText);
+                    es.subDelay = Convert.ToInt32(((XmlElement)stage).GetElementsByTagName("SubDelay")[waveIndex].InnerText);
                     es.offset = new Vector2();
                     // Floats are parsed with the invariant culture so decimal points in the XML
                     // read the same under any system locale.
-                    es.offset.X = Convert.ToSingle(((XmlElement)stage).GetElementsByTagName("OffsetX")[b].InnerText,
+                    es.offset.X = Convert.ToSingle(((XmlElement)stage).GetElementsByTagName("OffsetX")[waveIndex].InnerText,
                         System.Globalization.CultureInfo.InvariantCulture);
-                    es.offset.Y = Convert.ToSingle(((XmlElement)stage).GetElementsByTagName("OffsetY")[b].InnerText,
+                    es.offset.Y = Convert.ToSingle(((XmlElement)stage).GetElementsByTagName("OffsetY")[waveIndex].InnerText,
                         System.Globalization.CultureInfo.InvariantCulture);
-                    es.speed = Convert.ToSingle(((XmlElement)stage).GetElementsByTagName("Speed")[b].InnerText,
+                    es.speed = Convert.ToSingle(((XmlElement)stage).GetElementsByTagName("Speed")[waveIndex].InnerText,
                         System.Globalization.CultureInfo.InvariantCulture);
 
                     enemyWave.Add(es);
 
-                    b++;
+                    waveIndex++;
                 }
 
                 enemyWaves.Add(enemyWave);
 
-                stageList[a] = new enemySlot[EnemiesPerStage];
+                stageList[stageIndex] = new enemySlot[EnemiesPerStage];
 
                 XmlElement newStage = (XmlElement)stage;
 
                 // Only the first PowerUp tag of a stage is used.
-                powerUpList[a] = newStage.GetElementsByTagName("PowerUp")[0].InnerText;
+                powerUpList[stageIndex] = newStage.GetElementsByTagName("PowerUp")[0].InnerText;
 
                 // A stage must supply at least 36 Col and 36 Delay tags; fewer makes the indexer
                 // return null and the read throw.
                 for (int i = 0; i < EnemiesPerStage; i++)
                 {
-                    stageList[a][i].name = newStage.GetElementsByTagName("Col")[i].InnerText;
-                    stageList[a][i].delay = Convert.ToInt32(newStage.GetElementsByTagName("Delay")[i].InnerText);
+                    stageList[stageIndex][i].name = newStage.GetElementsByTagName("Col")[i].InnerText;
+                    stageList[stageIndex][i].delay = Convert.ToInt32(newStage.GetElementsByTagName("Delay")[i].InnerText);
                 }
                 
 
-                a++;
+                stageIndex++;
             }
 
-            numStages = a;
+            numStages = stageIndex;
             currentStage = 0;
 
             game = g;
