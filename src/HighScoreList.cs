@@ -60,8 +60,6 @@ namespace MissileDefender
                     }
 
                     FileStream stream = File.OpenRead(filename);
-                    long temp = new long();
-                    temp = stream.Length;
                     // An empty file would make Deserialize throw, so it is rewritten with the
                     // default table and reopened before reading.
                     if (stream.Length == 0)
@@ -151,7 +149,7 @@ namespace MissileDefender
 
         public void PlaceHighScore(int score, string name)
         {
-            bool activityFlag = false;
+            bool slotFound = false;
             int scoreslot = 0;
             // Empty or null names are stored as "nameless" so the table never holds a blank entry.
             if (name == "" || name == null) name = "nameless";
@@ -161,14 +159,14 @@ namespace MissileDefender
             {
                 // The flag keeps the first, highest slot the score reaches; ties go above the
                 // existing entry. Example: 75 against the defaults lands in slot 3, ahead of 70.
-                if (score >= HighScores[i] && activityFlag == false)
+                if (score >= HighScores[i] && slotFound == false)
                 {
                     scoreslot = i;
-                    activityFlag = true;
+                    slotFound = true;
                 }
             }
             //Put the score into the slot that was determined and move down the others (so as to fall off the end)
-            if (activityFlag == true)
+            if (slotFound == true)
             {
                 // Shifts from the bottom up so each entry is copied before being overwritten; the
                 // last entry drops off.
