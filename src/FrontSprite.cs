@@ -98,7 +98,7 @@ namespace MissileDefender
         public void  Update(TimeSpan gameTime, TimeSpan elapsedTime)
         {
             // alphaTime holds total seconds and does not accumulate.
-            alphaTime = ((gameTime.TotalSeconds));
+            alphaTime = gameTime.TotalSeconds;
 
             // The timers stop once the effect time is reached, so they never overflow while idle.
             if (scoreAmplifyTime < scoreAmplifyEffectTime)
@@ -119,14 +119,14 @@ namespace MissileDefender
             {
                 // The score shrinks from scale 0.5 back to 0.35 and fades from white to green over
                 // 350 ms.
-                currentScale = MathHelper.Lerp(0.5f, 0.35f, (float)scoreAmplifyTime / (float)scoreAmplifyEffectTime);
-                scoreColor = Color.Lerp(Color.White, Color.LightGreen, (float)scoreAmplifyTime / (float)scoreAmplifyEffectTime);
+                currentScale = MathHelper.Lerp(0.5f, 0.35f, (float)scoreAmplifyTime / scoreAmplifyEffectTime);
+                scoreColor = Color.Lerp(Color.White, Color.LightGreen, (float)scoreAmplifyTime / scoreAmplifyEffectTime);
             }
 
             if (multiplierAmplifyTime < multAmplifyEffectTime)
             {
-                currentMultScale = MathHelper.Lerp(0.99f, 0.35f, (float)multiplierAmplifyTime / (float)multAmplifyEffectTime);
-                multColor = Color.Lerp(Color.White, Color.Yellow, (float)multiplierAmplifyTime / (float)multAmplifyEffectTime);
+                currentMultScale = MathHelper.Lerp(0.99f, 0.35f, (float)multiplierAmplifyTime / multAmplifyEffectTime);
+                multColor = Color.Lerp(Color.White, Color.Yellow, (float)multiplierAmplifyTime / multAmplifyEffectTime);
             }
 
             // Only player one's score is shown, even in two-player games.
@@ -167,14 +167,11 @@ namespace MissileDefender
 
         public void DrawHealthPlayer1(float health, int lives, Vector2 position, SpriteBatch batch)
         {
-            float a = (float)System.Math.Sin(alphaTime * 15);
             // The health value is expected to run from 0 to 1. Values outside that range give a
             // negative or oversized source width.
-            Rectangle healthBar = new Rectangle(0, (int)((1 - health) * 256), 256, 256);
-
 
             ////DRAWS HEALTH BACKGROUND///////
-            batch.Draw(player1Hud, position, null, new Color((byte)255, (byte)255, (byte)255, (byte)170), 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 0.5f);
+            batch.Draw(player1Hud, position, null, new Color(255, 255, 255, 170), 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 0.5f);
 
             ////DRAW HEALTH ///////
             int drawLength = (int)(player1Bar.Width * health);          //health bar ends facing down
@@ -183,47 +180,45 @@ namespace MissileDefender
             // and loses health from the left.
             batch.Draw(player1Bar, position + new Vector2(185, 93),
                                     new Rectangle?(new Rectangle(player1Bar.Width - drawLength, 0, player1Bar.Width - (player1Bar.Width - drawLength), player1Bar.Height)),
-                                            new Color((byte)255, (byte)255, (byte)255, 255), 0, new Vector2(0, 0), 0.75f,
+                                            new Color(255, 255, 255, 255), 0, new Vector2(0, 0), 0.75f,
                                                                       SpriteEffects.None, 0.5f);
 
             ////DRAW LIVES ///////
             for (int i = 0; i < lives-1; i++)
             {
                 batch.Draw(ship, position + new Vector2(140 + (i) * 40, 32), new Rectangle?(new Rectangle(0, 0, 400, 400)),
-                            new Color((byte)255, (byte)0, (byte)0, (byte)160), 0, new Vector2(0, 0), 0.1f,
+                            new Color(255, 0, 0, 160), 0, new Vector2(0, 0), 0.1f,
                                             SpriteEffects.None, 0.5f);
             }
 
             ////DRAW WEAPON LEVEL//////
             if (MineSlayer.Players[0].WeaponLevel == 0)
                 batch.Draw(hudCannon, position + new Vector2(162, 129), new Rectangle?(new Rectangle(0, 0, 128, 128)),
-                            new Color((byte)255, (byte)0, (byte)0, (byte)160), 0, new Vector2(0, 0), 0.15f,
+                            new Color(255, 0, 0, 160), 0, new Vector2(0, 0), 0.15f,
                                             SpriteEffects.None, 0.5f);
             else
                 batch.Draw(hudCannonSpread, position + new Vector2(162, 129), new Rectangle?(new Rectangle(0, 0, 128, 128)),
-                            new Color((byte)255, (byte)0, (byte)0, (byte)160), 0, new Vector2(0, 0), 0.15f,
+                            new Color(255, 0, 0, 160), 0, new Vector2(0, 0), 0.15f,
                                             SpriteEffects.None, 0.5f);
 
 
             ////DRAW FIELD POLARITY//////
             if (MineSlayer.Players[0].FieldPolarity)
                 batch.Draw(hudPlus, position + new Vector2(214, 132), new Rectangle?(new Rectangle(0, 0, 128, 128)),
-                            new Color((byte)255, (byte)255, (byte)255, (byte)160), 0, new Vector2(0, 0), 0.11f,
+                            new Color(255, 255, 255, 160), 0, new Vector2(0, 0), 0.11f,
                                             SpriteEffects.None, 0.5f);
             else
                 batch.Draw(hudMinus, position + new Vector2(214, 132), new Rectangle?(new Rectangle(0, 0, 128, 128)),
-                            new Color((byte)255, (byte)255, (byte)255, (byte)160), 0, new Vector2(0, 0), 0.11f,
+                            new Color(255, 255, 255, 160), 0, new Vector2(0, 0), 0.11f,
                                             SpriteEffects.None, 0.5f);
 
         }
 
         public void DrawHealthPlayer2(float health, int lives, Vector2 position, SpriteBatch batch)
         {
-            float a = (float)System.Math.Sin(alphaTime * 15);
-            Rectangle healthBar = new Rectangle(0, (int)((1 - health) * 256), 256, 256);
 
             ////DRAWS HEALTH BACKGROUND///////
-            batch.Draw(player2Hud, position - new Vector2(player2Hud.Width * .75f, 0), null, new Color((byte)255, (byte)255, (byte)255, (byte)170), 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 0.5f);
+            batch.Draw(player2Hud, position - new Vector2(player2Hud.Width * .75f, 0), null, new Color(255, 255, 255, 170), 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 0.5f);
 
             ////DRAW HEALTH ///////
             int drawLength = (int)(player2Bar.Width * health);          //health bar ends facing down
@@ -233,7 +228,7 @@ namespace MissileDefender
             batch.Draw(player2Bar, position - new Vector2(player2Hud.Width * 0.75f, 0) + new Vector2(185, 93) - new Vector2(player2Bar.Width * .75f - 10 - offsetLength * .75f, 0),
                                     new Rectangle?(new Rectangle(0, 0, 
                                     player2Bar.Width - (player2Bar.Width - drawLength), player2Bar.Height)),
-                                            new Color((byte)255, (byte)255, (byte)255, 255), 0, new Vector2(0, 0), 0.75f,
+                                            new Color(255, 255, 255, 255), 0, new Vector2(0, 0), 0.75f,
                                                                       SpriteEffects.None, 0.5f);
 
             ////DRAW LIVES ///////
@@ -242,28 +237,28 @@ namespace MissileDefender
                 // The negated offset puts player two's icons to the left of the anchor, going
                 // leftward.
                 batch.Draw(ship, position - new Vector2(190 + (i) * 40, -32), new Rectangle?(new Rectangle(0, 0, 400, 400)),
-                            new Color((byte)255, (byte)0, (byte)0, (byte)160), 0, new Vector2(0, 0), 0.1f,
+                            new Color(255, 0, 0, 160), 0, new Vector2(0, 0), 0.1f,
                                             SpriteEffects.None, 0.5f);
             }
 
             ////DRAW WEAPON LEVEL//////
             if (MineSlayer.Players[1].WeaponLevel == 0)
                 batch.Draw(hudCannon, position - new Vector2(181, -129), new Rectangle?(new Rectangle(0, 0, 128, 128)),
-                            new Color((byte)255, (byte)0, (byte)0, (byte)160), 0, new Vector2(0, 0), 0.15f,
+                            new Color(255, 0, 0, 160), 0, new Vector2(0, 0), 0.15f,
                                             SpriteEffects.None, 0.5f);
             else
                 batch.Draw(hudCannonSpread, position - new Vector2(181, -129), new Rectangle?(new Rectangle(0, 0, 128, 128)),
-                            new Color((byte)255, (byte)0, (byte)0, (byte)160), 0, new Vector2(0, 0), 0.15f,
+                            new Color(255, 0, 0, 160), 0, new Vector2(0, 0), 0.15f,
                                             SpriteEffects.None, 0.5f);
 
             ////DRAW FIELD POLARITY//////
             if (MineSlayer.Players[1].FieldPolarity)
                 batch.Draw(hudPlus, position - new Vector2(229, -132), new Rectangle?(new Rectangle(0, 0, 128, 128)),
-                            new Color((byte)255, (byte)255, (byte)255, (byte)160), 0, new Vector2(0, 0), 0.11f,
+                            new Color(255, 255, 255, 160), 0, new Vector2(0, 0), 0.11f,
                                             SpriteEffects.None, 0.5f);
             else
                 batch.Draw(hudMinus, position - new Vector2(229, -132), new Rectangle?(new Rectangle(0, 0, 128, 128)),
-                            new Color((byte)255, (byte)255, (byte)255, (byte)160), 0, new Vector2(0, 0), 0.11f,
+                            new Color(255, 255, 255, 160), 0, new Vector2(0, 0), 0.11f,
                                             SpriteEffects.None, 0.5f);
 
         }
