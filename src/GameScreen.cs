@@ -128,7 +128,7 @@ namespace MissileDefender
                 PlayerShip ship = pair.Value;
                 // Ships start 400 units apart from x = -200, e.g. -200 for the first and 200 for
                 // the second.
-                ship.Create(new Vector3((float)-200 + pCount * (float)400, -200, 0),
+                ship.Create(new Vector3(-200f + pCount * 400f, -200, 0),
                     new Vector3(MathHelper.PiOver2, 0, -MathHelper.PiOver2), Vector3.One * 0.5f, 8, MineSlayer.Settings.PlayerShields, 77f, 500);
                 ship.SetColors(new Vector3(1, 0, 0), Color.Red, Color.Red, Color.Red);
                 pCount++;
@@ -206,7 +206,7 @@ namespace MissileDefender
         {
             // The previous string position is kept so the camera is only moved when HandleInput
             // changed it.
-            int lastCSP = cameraStringPos;
+            int lastCameraStringPos = cameraStringPos;
             if (endGameInitiated)
                 currentEndGameTime += (int)localTime.TotalMilliseconds;
 
@@ -226,7 +226,7 @@ namespace MissileDefender
             {
                 cameraMoving = MineSlayer.Camera.NewStageMovement(localTime);
             }
-            else if (cameraStringPos != lastCSP)
+            else if (cameraStringPos != lastCameraStringPos)
             {
                 MineSlayer.Camera.MoveAlongString(cameraStringPos);
             }
@@ -458,7 +458,7 @@ namespace MissileDefender
                 if (finalExplosion && startExplosion && !explosionFinished)
                     finalExplosionModel.Draw();
                 //shield effects
-                bool oldAlphable = graphics.RenderState.AlphaBlendEnable;
+                bool oldAlphaBlendEnable = graphics.RenderState.AlphaBlendEnable;
                 BlendFunction oldBlendOperation = graphics.RenderState.AlphaBlendOperation;
                 Blend oldBlend = graphics.RenderState.SourceBlend;
                 Blend oldDestBlend = graphics.RenderState.DestinationBlend;
@@ -466,7 +466,7 @@ namespace MissileDefender
                 bool oldAlphaTestEnable = graphics.RenderState.AlphaTestEnable;
                 CompareFunction oldAlphaFunction = graphics.RenderState.AlphaFunction;
                 bool oldDepthBufferWriteEnable = graphics.RenderState.DepthBufferWriteEnable;
-                int oldReferenceAlphas = graphics.RenderState.ReferenceAlpha;
+                int oldReferenceAlpha = graphics.RenderState.ReferenceAlpha;
 
                 // Each state is only set when it differs, to avoid needless device state changes.
                 if (!graphics.RenderState.AlphaBlendEnable)
@@ -549,8 +549,8 @@ namespace MissileDefender
                     ship.DrawEngines(engineEffect);
                 }
                 engineEffect.End();
-                if (graphics.RenderState.AlphaBlendEnable != oldAlphable)
-                    graphics.RenderState.AlphaBlendEnable = oldAlphable;
+                if (graphics.RenderState.AlphaBlendEnable != oldAlphaBlendEnable)
+                    graphics.RenderState.AlphaBlendEnable = oldAlphaBlendEnable;
                 if (graphics.RenderState.AlphaBlendOperation != oldBlendOperation)
                     graphics.RenderState.AlphaBlendOperation = oldBlendOperation;
                 if (graphics.RenderState.SourceBlend != oldBlend)
@@ -563,8 +563,8 @@ namespace MissileDefender
                     graphics.RenderState.AlphaTestEnable = oldAlphaTestEnable;
                 if (graphics.RenderState.AlphaFunction != oldAlphaFunction)
                     graphics.RenderState.AlphaFunction = oldAlphaFunction;
-                if (graphics.RenderState.ReferenceAlpha != oldReferenceAlphas)
-                    graphics.RenderState.ReferenceAlpha = oldReferenceAlphas;
+                if (graphics.RenderState.ReferenceAlpha != oldReferenceAlpha)
+                    graphics.RenderState.ReferenceAlpha = oldReferenceAlpha;
                 if (graphics.RenderState.DepthBufferWriteEnable != oldDepthBufferWriteEnable)
                     graphics.RenderState.DepthBufferWriteEnable = oldDepthBufferWriteEnable;
             }
@@ -587,7 +587,7 @@ namespace MissileDefender
                     // Health is drawn as the shield fraction, e.g. 30 of 60 gives 0.5; this reads
                     // player one's ship from the dictionary, so a ship must exist while Lives is
                     // above 0.
-                    fg.DrawHealthPlayer1((float)playerShips[(int)MineSlayer.Players[0].playerIndex.Value].shield.Strength / (float)playerShips[(int)MineSlayer.Players[0].playerIndex.Value].shield.MaxStrength, MineSlayer.Players[0].Lives,
+                    fg.DrawHealthPlayer1((float)playerShips[(int)MineSlayer.Players[0].playerIndex.Value].shield.Strength / playerShips[(int)MineSlayer.Players[0].playerIndex.Value].shield.MaxStrength, MineSlayer.Players[0].Lives,
                         new Vector2(69, 55), spriteBatch);
 
                     fg.DrawPowerUpInfo(playerShips[(int)MineSlayer.Players[0].playerIndex.Value].SuperWeaponTime, playerShips[(int)MineSlayer.Players[0].playerIndex.Value].SuperEnergyTime,
@@ -597,7 +597,7 @@ namespace MissileDefender
                 {
                     if (MineSlayer.Players[1].Lives > 0)
                     {
-                        fg.DrawHealthPlayer2((float)playerShips[(int)MineSlayer.Players[1].playerIndex.Value].shield.Strength / (float)playerShips[(int)MineSlayer.Players[1].playerIndex.Value].shield.MaxStrength, MineSlayer.Players[1].Lives,
+                        fg.DrawHealthPlayer2((float)playerShips[(int)MineSlayer.Players[1].playerIndex.Value].shield.Strength / playerShips[(int)MineSlayer.Players[1].playerIndex.Value].shield.MaxStrength, MineSlayer.Players[1].Lives,
                             new Vector2(1211, 55), spriteBatch);
 
                         fg.DrawPowerUpInfo(playerShips[(int)MineSlayer.Players[1].playerIndex.Value].SuperWeaponTime, playerShips[(int)MineSlayer.Players[1].playerIndex.Value].SuperEnergyTime,
