@@ -161,10 +161,10 @@ namespace MissileDefender
                 graphics.RenderState.DepthBufferWriteEnable = true;
             graphics.RenderState.CullMode = CullMode.CullClockwiseFace;
             effect.Begin();
-            for (int subMesh = 0; subMesh < bullets.Length; subMesh++)
+            for (int i = 0; i < bullets.Length; i++)
             {
-                if (bullets[subMesh].InPlay)
-                    bullets[subMesh].Draw(effect);
+                if (bullets[i].InPlay)
+                    bullets[i].Draw(effect);
             }
             effect.End();
             // Cull mode is not saved; it is always set back to counter-clockwise, the XNA default.
