@@ -21,7 +21,7 @@ namespace MissileDefender
         Vector3 gun1Offset;
         Vector3 gun2Offset;
 
-        const int invinceibleTime = 2500;
+        const int invincibleTime = 2500;
         const int normalWeaponCoolDown = 133;
         const int superWeaponCoolDown = 100;
         double superWeaponTime = 0;
@@ -261,7 +261,7 @@ namespace MissileDefender
                 engine1.Scale = new Vector3(engine1.Scale.X, 12, engine1.Scale.Z);
                 engine2.Scale = new Vector3(engine2.Scale.X, 12, engine1.Scale.Z);
                 trajectoryTime = time.TotalSeconds;
-                initialAttack = new Vector3(position.X, position.Y, position.Z);
+                initialAttack = position;
             }
 
             if (endGame)
@@ -303,7 +303,7 @@ namespace MissileDefender
 
                 // Spawn protection lasts until 2500 ms of in-play time have built up; lifeTime is
                 // only reset to zero on death, so the protection returns for each new life.
-                if (lifeTime < invinceibleTime) Invincible = true;
+                if (lifeTime < invincibleTime) Invincible = true;
                 else Invincible = false;
 
                 //gun controls
