@@ -54,7 +54,7 @@ namespace MissileDefender
             ship1 = new PlayerShip(game, "Content\\Models\\fighter9");
             // Rotations of pi/2 turn the model to face the camera.
             ship1.Create(new Vector3(0, 20, 0),
-                                        new Vector3(1.5707963267949f, 0, -1.5707963267949f),
+                                        new Vector3(MathHelper.PiOver2, 0, -MathHelper.PiOver2),
                                         Vector3.One * 0.5f,
                                         8,
                                         MineSlayer.Players[0].Hitpoints, 77, 500);
