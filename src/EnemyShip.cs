@@ -359,7 +359,7 @@ namespace MissileDefender
             {
                 // Fades from red to the model colour over 250 ms and starts 10% in; at 125 ms the
                 // weight is 0.6.
-                drawColor = Vector3.Lerp(Vector3.Right, modelColor,((float)timeSinceLastDamage / (float)damageDisplayTime + .1f));
+                drawColor = Vector3.Lerp(Vector3.Right, modelColor,((float)timeSinceLastDamage / damageDisplayTime + .1f));
                 timeSinceLastDamage += (int)elapsedTime.TotalMilliseconds;
             }
             else

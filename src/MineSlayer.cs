@@ -137,7 +137,7 @@ namespace MissileDefender
 
             float fieldOfView = MathHelper.PiOver4;
             // Aspect comes from the real back buffer; at the default 1280x720 this is 1.777.
-            float aspectRatio = (float)graphics.GraphicsDevice.PresentationParameters.BackBufferWidth / (float)graphics.GraphicsDevice.PresentationParameters.BackBufferHeight;
+            float aspectRatio = (float)graphics.GraphicsDevice.PresentationParameters.BackBufferWidth / graphics.GraphicsDevice.PresentationParameters.BackBufferHeight;
             float nearPlaneDistance = 10;
             float farPlaneDistance = 8000;
 
@@ -355,8 +355,8 @@ namespace MissileDefender
             PresentationParameters pp = graphics.GraphicsDevice.PresentationParameters;
             // Letterbox or pillarbox the 1280x720 image. For a 1280x1024 screen, height =
             // 1280/1.777 + 0.5 = 720, top_bar = (1024 - 720)/2 = 152.
-            float screenAspect = (float)pp.BackBufferWidth / (float)pp.BackBufferHeight;
-            float renderAspect = (float)DrawingWidth / (float)DrawingHeight;
+            float screenAspect = (float)pp.BackBufferWidth / pp.BackBufferHeight;
+            float renderAspect = (float)DrawingWidth / DrawingHeight;
 
             Rectangle screenBounds;
             if (screenAspect <= renderAspect)

@@ -162,7 +162,7 @@ namespace MissileDefender
         {
             // The fade value is truncated to a byte, so it must stay within 0..255; Update clamps
             // it there.
-            Color newColor = new Color((byte)baseColor.R, (byte)baseColor.G, (byte)baseColor.B, (byte)FadeValue);
+            Color newColor = new Color(baseColor.R, baseColor.G, baseColor.B, (byte)FadeValue);
             return newColor;
 
         }
