@@ -143,18 +143,18 @@ namespace MissileDefender
             for (int lat = 0; lat <= 60; lat += 20)
                 for (int lon = -180; lon <= 180; lon += 60)
                 {
-                    float randLon = (float)lon * step;
-                    float randLat = (float)lat * step;
-                    float randLat2 = (float)(lat + 60) * step;
+                    float radLon = (float)lon * step;
+                    float radLat = (float)lat * step;
+                    float radLat2 = (float)(lat + 60) * step;
 
                     vertices[i++].Position = new Vector3(
-                        (float)Math.Sin(randLon) * (float)Math.Cos(randLat),
-                        (float)Math.Cos(randLon) * (float)Math.Cos(randLat),
-                        (float)Math.Sin(randLat));
+                        (float)Math.Sin(radLon) * (float)Math.Cos(radLat),
+                        (float)Math.Cos(radLon) * (float)Math.Cos(radLat),
+                        (float)Math.Sin(radLat));
                     vertices[i++].Position = new Vector3(
-                        (float)Math.Sin(randLon) * (float)Math.Cos(randLat2),
-                        (float)Math.Cos(randLon) * (float)Math.Cos(randLat2),
-                        (float)Math.Sin(randLat2));
+                        (float)Math.Sin(radLon) * (float)Math.Cos(radLat2),
+                        (float)Math.Cos(radLon) * (float)Math.Cos(radLat2),
+                        (float)Math.Sin(radLat2));
                 }
 
             i = 0;
@@ -176,14 +176,14 @@ namespace MissileDefender
 
             for (int lat = -180; lat <= 180; lat += 60)
             {
-                float randLat = (float)lat * step;
-                float randLon = 80 * step;
+                float radLat = (float)lat * step;
+                float radLon = 80 * step;
 
                 vertices[i].Color = col;
                 vertices[i++].Position = new Vector3(
-                    (float)Math.Sin(randLat) * (float)Math.Cos(randLon),
-                    (float)Math.Cos(randLat) * (float)Math.Cos(randLon),
-                    (float)(Math.Sin(randLon)));
+                    (float)Math.Sin(radLat) * (float)Math.Cos(radLon),
+                    (float)Math.Cos(radLat) * (float)Math.Cos(radLon),
+                    (float)(Math.Sin(radLon)));
             }
 
             sphereTop = new VertexBuffer(graphics, VertexPositionColor.SizeInBytes * 8, BufferUsage.WriteOnly);
@@ -203,18 +203,18 @@ namespace MissileDefender
             for (int lat = -80; lat <= 60; lat += 20)
                 for (int lon = -180; lon <= 180; lon += 60)
                 {
-                    float randLon = (float)lon * step;
-                    float randLat = (float)lat * step;
-                    float randLat2 = (float)(lat + 20) * step;
+                    float radLon = (float)lon * step;
+                    float radLat = (float)lat * step;
+                    float radLat2 = (float)(lat + 20) * step;
 
                     vertices[i++].Position = new Vector3(
-                        (float)Math.Sin(randLon) * (float)Math.Cos(randLat),
-                        (float)Math.Cos(randLon) * (float)Math.Cos(randLat),
-                        (float)Math.Sin(randLat));
+                        (float)Math.Sin(radLon) * (float)Math.Cos(radLat),
+                        (float)Math.Cos(radLon) * (float)Math.Cos(radLat),
+                        (float)Math.Sin(radLat));
                     vertices[i++].Position = new Vector3(
-                        (float)Math.Sin(randLon) * (float)Math.Cos(randLat2),
-                        (float)Math.Cos(randLon) * (float)Math.Cos(randLat2),
-                        (float)Math.Sin(randLat2));
+                        (float)Math.Sin(radLon) * (float)Math.Cos(radLat2),
+                        (float)Math.Cos(radLon) * (float)Math.Cos(radLat2),
+                        (float)Math.Sin(radLat2));
                 }
 
             i = 0;
@@ -236,14 +236,14 @@ namespace MissileDefender
 
             for (int lat = -180; lat <= 180; lat += 60)
             {
-                float randLat = (float)lat * step;
-                float randLon = 80 * step;
+                float radLat = (float)lat * step;
+                float radLon = 80 * step;
 
                 vertices[i].Color = col;
                 vertices[i++].Position = new Vector3(
-                    (float)Math.Sin(randLat) * (float)Math.Cos(randLon),
-                    (float)Math.Cos(randLat) * (float)Math.Cos(randLon),
-                    (float)(Math.Sin(randLon)));
+                    (float)Math.Sin(radLat) * (float)Math.Cos(radLon),
+                    (float)Math.Cos(radLat) * (float)Math.Cos(radLon),
+                    (float)(Math.Sin(radLon)));
             }
 
             sphereTop = new VertexBuffer(graphics, VertexPositionColor.SizeInBytes * 8, BufferUsage.WriteOnly);
@@ -260,14 +260,14 @@ namespace MissileDefender
 
             for (int lat = -180; lat <= 180; lat += 60)
             {
-                float randLat = (float)lat * step;
-                float randLon = -80 * step;
+                float radLat = (float)lat * step;
+                float radLon = -80 * step;
 
                 vertices[i].Color = col;
                 vertices[i++].Position = new Vector3(
-                    (float)Math.Sin(randLat) * (float)Math.Cos(randLon),
-                    (float)Math.Cos(randLat) * (float)Math.Cos(randLon),
-                    (float)(Math.Sin(randLon)));
+                    (float)Math.Sin(radLat) * (float)Math.Cos(radLon),
+                    (float)Math.Cos(radLat) * (float)Math.Cos(radLon),
+                    (float)(Math.Sin(radLon)));
             }
 
             sphereBot = new VertexBuffer(graphics, VertexPositionColor.SizeInBytes * 8, BufferUsage.WriteOnly);
@@ -287,18 +287,18 @@ namespace MissileDefender
             for (int lat = -80; lat <= 60; lat += 20)
                 for (int lon = -180; lon <= 180; lon += 20)
                 {
-                    float randLon = (float)lon * step;
-                    float randLat = (float)lat * step;
-                    float randLat2 = (float)(lat + 20) * step;
+                    float radLon = (float)lon * step;
+                    float radLat = (float)lat * step;
+                    float radLat2 = (float)(lat + 20) * step;
 
                     vertices[i++].Position = new Vector3(
-                        (float)Math.Sin(randLon) * (float)Math.Cos(randLat),
-                        (float)Math.Cos(randLon) * (float)Math.Cos(randLat),
-                        (float)Math.Sin(randLat));
+                        (float)Math.Sin(radLon) * (float)Math.Cos(radLat),
+                        (float)Math.Cos(radLon) * (float)Math.Cos(radLat),
+                        (float)Math.Sin(radLat));
                     vertices[i++].Position = new Vector3(
-                        (float)Math.Sin(randLon) * (float)Math.Cos(randLat2),
-                        (float)Math.Cos(randLon) * (float)Math.Cos(randLat2),
-                        (float)Math.Sin(randLat2));
+                        (float)Math.Sin(radLon) * (float)Math.Cos(radLat2),
+                        (float)Math.Cos(radLon) * (float)Math.Cos(radLat2),
+                        (float)Math.Sin(radLat2));
                 }
 
             i = 0;
@@ -320,14 +320,14 @@ namespace MissileDefender
 
             for (int lat = -180; lat <= 180; lat += 20)
             {
-                float randLat = (float)lat * step;
-                float randLon = 80 * step;
+                float radLat = (float)lat * step;
+                float radLon = 80 * step;
 
                 vertices[i].Color = col;
                 vertices[i++].Position = new Vector3(
-                    (float)Math.Sin(randLat) * (float)Math.Cos(randLon),
-                    (float)Math.Cos(randLat) * (float)Math.Cos(randLon),
-                    (float)(Math.Sin(randLon)));
+                    (float)Math.Sin(radLat) * (float)Math.Cos(radLon),
+                    (float)Math.Cos(radLat) * (float)Math.Cos(radLon),
+                    (float)(Math.Sin(radLon)));
             }
 
             sphereTop = new VertexBuffer(graphics, VertexPositionColor.SizeInBytes * 20, BufferUsage.WriteOnly);
@@ -344,14 +344,14 @@ namespace MissileDefender
 
             for (int lat = -180; lat <= 180; lat += 20)
             {
-                float randLat = (float)lat * step;
-                float randLon = -80 * step;
+                float radLat = (float)lat * step;
+                float radLon = -80 * step;
 
                 vertices[i].Color = col;
                 vertices[i++].Position = new Vector3(
-                    (float)Math.Sin(randLat) * (float)Math.Cos(randLon),
-                    (float)Math.Cos(randLat) * (float)Math.Cos(randLon),
-                    (float)(Math.Sin(randLon)));
+                    (float)Math.Sin(radLat) * (float)Math.Cos(radLon),
+                    (float)Math.Cos(radLat) * (float)Math.Cos(radLon),
+                    (float)(Math.Sin(radLon)));
             }
 
             sphereBot = new VertexBuffer(graphics, VertexPositionColor.SizeInBytes * 20, BufferUsage.WriteOnly);
