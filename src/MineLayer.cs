@@ -87,7 +87,7 @@ namespace MissileDefender
         public MineLayer(Game g)
         {
 
-            MineLayerSettings xml = new MineLayerSettings();
+            MineLayerSettings settings = new MineLayerSettings();
 
             graphics = (IGraphicsDeviceService)g.Services.GetService(typeof(IGraphicsDeviceService));
 
@@ -95,18 +95,18 @@ namespace MissileDefender
 
             game = g;
 
-            interval = xml.interval;
-            subInterval = xml.subInterval;
-            minesPerSub = xml.minesPerSub;
-            ySpeed = xml.ySpeed;
-            minXSpeed = xml.minXSpeed;
-            maxXSpeed = xml.maxXSpeed;
-            subMinXSpeed = xml.subMinXSpeed;
-            subMaxXSpeed = xml.subMaxXSpeed;
+            interval = settings.interval;
+            subInterval = settings.subInterval;
+            minesPerSub = settings.minesPerSub;
+            ySpeed = settings.ySpeed;
+            minXSpeed = settings.minXSpeed;
+            maxXSpeed = settings.maxXSpeed;
+            subMinXSpeed = settings.subMinXSpeed;
+            subMaxXSpeed = settings.subMaxXSpeed;
 
-            xOffset = -xml.xOffset;
-            subXOffset = -xml.subXOffset;
-            scale = xml.scale;
+            xOffset = -settings.xOffset;
+            subXOffset = -settings.subXOffset;
+            scale = settings.scale;
             minesLayed = 0;
             lastLay = 0.0f;
             lastSubLay = 0.0f;
@@ -118,21 +118,21 @@ namespace MissileDefender
         /// <summary>
         /// Resets all timing and sweep state so a new level starts from the beginning of a burst.
         /// </summary>
-        public void loadSettings(MineLayerSettings xml, int initialTarget)
+        public void loadSettings(MineLayerSettings settings, int initialTarget)
         {
             this.initialTarget = initialTarget;
-            interval = xml.interval;
-            subInterval = xml.subInterval;
-            minesPerSub = xml.minesPerSub;
-            ySpeed = xml.ySpeed;
-            minXSpeed = xml.minXSpeed;
-            maxXSpeed = xml.maxXSpeed;
-            subMinXSpeed = xml.subMinXSpeed;
-            subMaxXSpeed = xml.subMaxXSpeed;
+            interval = settings.interval;
+            subInterval = settings.subInterval;
+            minesPerSub = settings.minesPerSub;
+            ySpeed = settings.ySpeed;
+            minXSpeed = settings.minXSpeed;
+            maxXSpeed = settings.maxXSpeed;
+            subMinXSpeed = settings.subMinXSpeed;
+            subMaxXSpeed = settings.subMaxXSpeed;
 
-            xOffset = -xml.xOffset;
-            subXOffset = -xml.subXOffset;
-            scale = xml.scale;
+            xOffset = -settings.xOffset;
+            subXOffset = -settings.subXOffset;
+            scale = settings.scale;
             minesLayed = 0;
             lastLay = 0.0f;
             lastSubLay = 0.0f;
