@@ -114,12 +114,6 @@ namespace MissileDefender
 
         public override void Render()
         {
-            IGraphicsDeviceService graphics =
-             (IGraphicsDeviceService)this.GameInstance.Services.
-             GetService(typeof(IGraphicsDeviceService));
-
-            GraphicsDevice device = graphics.GraphicsDevice;
-
             // An empty name means no background texture; the screen is cleared to black instead.
             if (bg != "")
             {
