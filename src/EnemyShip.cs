@@ -104,18 +104,18 @@ namespace MissileDefender
         // New enemy type curves loaded from XNB files
 
         #region New Enemy Curves
-        private Curve xPosCurve0;
-        private Curve yPosCurve0;
-        private Curve zPosCurve0;
-        private Curve yRotCurve0;
+        private Curve xPosCurveFlip;
+        private Curve yPosCurveFlip;
+        private Curve zPosCurveFlip;
+        private Curve yRotCurveFlip;
 
-        private Curve xPosCurve1;
-        private Curve yPosCurve1;
-        private Curve zRotCurve1;
+        private Curve xPosCurveUTurnRight;
+        private Curve yPosCurveUTurnRight;
+        private Curve zRotCurveUTurnRight;
 
-        private Curve xPosCurve2;
-        private Curve yPosCurve2;
-        private Curve zRotCurve2;
+        private Curve xPosCurveUTurnLeft;
+        private Curve yPosCurveUTurnLeft;
+        private Curve zRotCurveUTurnLeft;
         #endregion
 
         public EnemyShip(Game g, Random rand)
@@ -132,18 +132,18 @@ namespace MissileDefender
             models[(int)EnemyModelType.NewBoss] = MineSlayer.ContentManager.Load<Model>(@"Content\Models\FinalBoss");
 
             // New Enemy Types XNB Files Loaded HERE
-            xPosCurve0 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\xCurveflip");
-            yPosCurve0 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\yCurveflip");
-            zPosCurve0 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\zCurveflip");
-            yRotCurve0 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\yRotCurveflip");
+            xPosCurveFlip = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\xCurveflip");
+            yPosCurveFlip = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\yCurveflip");
+            zPosCurveFlip = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\zCurveflip");
+            yRotCurveFlip = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\yRotCurveflip");
 
-            xPosCurve1 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\xCurveuright");
-            yPosCurve1 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\yCurveuright");
-            zRotCurve1 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\zRotCurveuright");
+            xPosCurveUTurnRight = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\xCurveuright");
+            yPosCurveUTurnRight = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\yCurveuright");
+            zRotCurveUTurnRight = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\zRotCurveuright");
 
-            xPosCurve2 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\xCurveuleft");
-            yPosCurve2 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\yCurveuleft");
-            zRotCurve2 = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\zRotCurveuleft");
+            xPosCurveUTurnLeft = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\xCurveuleft");
+            yPosCurveUTurnLeft = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\yCurveuleft");
+            zRotCurveUTurnLeft = MineSlayer.ContentManager.Load<Curve>(@"Content\Curves\zRotCurveuleft");
 
             missileKiller = new MineLayer(g);
 
@@ -247,24 +247,24 @@ namespace MissileDefender
                 xPosCurve = yPosCurve = zPosCurve = xRotCurve = yRotCurve = zRotCurve = null;
                 if (enemyType.MotionType == EnemyMotionType.Flip)
                 {
-                    xPosCurve = xPosCurve0;
-                    yPosCurve = yPosCurve0;
-                    zPosCurve = zPosCurve0;
-                    yRotCurve = yRotCurve0;
+                    xPosCurve = xPosCurveFlip;
+                    yPosCurve = yPosCurveFlip;
+                    zPosCurve = zPosCurveFlip;
+                    yRotCurve = yRotCurveFlip;
 
                 }
                 if (enemyType.MotionType == EnemyMotionType.UTurnRight)
                 {
-                    xPosCurve = xPosCurve1;
-                    yPosCurve = yPosCurve1;
-                    zRotCurve = zRotCurve1;
+                    xPosCurve = xPosCurveUTurnRight;
+                    yPosCurve = yPosCurveUTurnRight;
+                    zRotCurve = zRotCurveUTurnRight;
 
                 }
                 if (enemyType.MotionType == EnemyMotionType.UTurnLeft)
                 {
-                    xPosCurve = xPosCurve2;
-                    yPosCurve = yPosCurve2;
-                    zRotCurve = zRotCurve2;
+                    xPosCurve = xPosCurveUTurnLeft;
+                    yPosCurve = yPosCurveUTurnLeft;
+                    zRotCurve = zRotCurveUTurnLeft;
                 }
 
                 // New ships start far off to the side so nothing appears until the curves move
