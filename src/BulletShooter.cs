@@ -133,14 +133,14 @@ namespace MissileDefender
             // Every render state touched here is saved first and restored after drawing, so other
             // draws are not affected.
             bool alphaBlendEnable = graphics.RenderState.AlphaBlendEnable;
-            BlendFunction alphaBlendEquation = graphics.RenderState.AlphaBlendOperation;
+            BlendFunction alphaBlendOperation = graphics.RenderState.AlphaBlendOperation;
             Blend alphaSrcBlend = graphics.RenderState.SourceBlend;
             Blend alphaDstBlend = graphics.RenderState.DestinationBlend;
             bool separateAlphaBlendEnabled = graphics.RenderState.SeparateAlphaBlendEnabled;
             bool alphaTestEnable = graphics.RenderState.AlphaTestEnable;
             CompareFunction alphaFunction = graphics.RenderState.AlphaFunction;
             int referenceAlpha = graphics.RenderState.ReferenceAlpha;
-            bool zBufferEnable = graphics.RenderState.DepthBufferWriteEnable;
+            bool depthBufferWriteEnable = graphics.RenderState.DepthBufferWriteEnable;
             if (!graphics.RenderState.AlphaBlendEnable)
                 graphics.RenderState.AlphaBlendEnable = true;
             if (graphics.RenderState.AlphaBlendOperation != BlendFunction.Max)
@@ -171,8 +171,8 @@ namespace MissileDefender
             graphics.RenderState.CullMode = CullMode.CullCounterClockwiseFace;
             if (graphics.RenderState.AlphaBlendEnable != alphaBlendEnable)
                 graphics.RenderState.AlphaBlendEnable = alphaBlendEnable;
-            if (graphics.RenderState.AlphaBlendOperation != alphaBlendEquation)
-                graphics.RenderState.AlphaBlendOperation = alphaBlendEquation;
+            if (graphics.RenderState.AlphaBlendOperation != alphaBlendOperation)
+                graphics.RenderState.AlphaBlendOperation = alphaBlendOperation;
             if (graphics.RenderState.SourceBlend != alphaSrcBlend)
                 graphics.RenderState.SourceBlend = alphaSrcBlend;
             if (graphics.RenderState.DestinationBlend != alphaDstBlend)
@@ -185,8 +185,8 @@ namespace MissileDefender
                 graphics.RenderState.AlphaFunction = alphaFunction;
             if (graphics.RenderState.ReferenceAlpha != referenceAlpha)
                 graphics.RenderState.ReferenceAlpha = referenceAlpha;
-            if (graphics.RenderState.DepthBufferWriteEnable != zBufferEnable)
-                graphics.RenderState.DepthBufferWriteEnable = zBufferEnable;
+            if (graphics.RenderState.DepthBufferWriteEnable != depthBufferWriteEnable)
+                graphics.RenderState.DepthBufferWriteEnable = depthBufferWriteEnable;
         }
 
         /// <summary>
